@@ -7,7 +7,6 @@ namespace Sytemex.Converter.UI
     using System.Windows.Controls.Primitives;
     using System.Windows.Input;
     using Sytemex.Converter.UI.ViewModel;
-    using Sytemex.Converter.UI.ViewModel.Command;
     using Sytemex.Converter.UI.Model;
     using Sytemex.Converter.UI.Properties;
     using System.Windows.Markup;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Sytemex.Converter.UI.Model.Formatters;
 using Sytemex.Converter.UI.Utils;
 
 namespace Sytemex.Converter.UI.Model

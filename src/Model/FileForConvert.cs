@@ -6,7 +6,6 @@ using System.Windows.Media;
 using System.IO;
 using System.Windows.Threading;
 using Sytemex.Converter.UI.ViewModel;
-using Sytemex.Converter.UI.ViewModel.Commands;
 using Sytemex.Converter.UI.Utils;
 using Sytemex.EbookConverter.ConversionCore;
 
@@ -58,13 +57,13 @@ namespace Sytemex.Converter.UI.Model {
 
         public ICommand DeleteCommand {
             get {
-                return GetOrCreateCommand(() => DeleteCommand, DeleteFileFromList);
+                return Commands.GetOrCreateCommand(() => DeleteCommand, DeleteFileFromList);
             }
         }
 
         public ICommand OpenFileAfterConvertCommand {
             get {
-                return GetOrCreateCommand(() => OpenFileAfterConvertCommand, OpenConvertedFile);
+                return Commands.GetOrCreateCommand(() => OpenFileAfterConvertCommand, OpenConvertedFile);
             }
         }
 

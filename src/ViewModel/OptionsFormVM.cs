@@ -85,8 +85,8 @@ namespace Sytemex.Converter.UI.ViewModel
             {
                 if (_selectedLanguage == null)
                 {
-                    // Loaded on first read from the saved language. It stays null if GetLanguage
-                    // finds no match.
+                    // Loaded on first read from the saved language; GetLanguage gives the default
+                    // language when it finds no match.
                     _selectedLanguage = Languages.GetLanguage(Config.Instance.activeLanguage);
                 }
                 return _selectedLanguage;
