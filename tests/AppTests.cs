@@ -94,6 +94,14 @@ namespace Sytemex.Converter.Tests
         }
 
         [Fact]
+        public void TheUpdateCheckRunsOnceADay()
+        {
+            var webManager = new WebManager("en", new Version(1, 0), DateTime.Today);
+            Assert.Equal(UpdateCheckStatus.Unknown, webManager.CheckUpdates(false));
+            Assert.Null(webManager.LastException);
+        }
+
+        [Fact]
         public void TheAlertNamesTheFilesOneAtATime()
         {
             var alert = new VMFileNotSupportedAlert();
