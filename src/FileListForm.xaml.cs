@@ -72,8 +72,8 @@ namespace Sytemex.Converter.UI
             _droppedFiles = Helpers.BuildFileListFromDrop(files);
 
             // Files dropped but filtered out are listed in the alert one by one; an empty array
-            // closes it at once.
-            var notSupportedFiles = files.Except(_droppedFiles).ToArray();
+            // closes it at once. Dropped folders are left out of the list.
+            var notSupportedFiles = files.Except(_droppedFiles).Where(f => !System.IO.Directory.Exists(f)).ToArray();
             AppVM.Instance.ShowFileAlertForm(notSupportedFiles);
 
             // An adorner exists only after a DragEnter has created one.
