@@ -9,8 +9,8 @@ using Xunit;
 namespace Sytemex.Converter.Tests
 {
     /// <summary>
-    /// The rules of the app that run without WPF: what a drop adds, the saved config, a device
-    /// model's settings and the unsupported-file alert.
+    /// The rules of the app that run without WPF: what a drop adds, the saved config and the
+    /// chosen language, the log, a device model's settings and the unsupported-file alert.
     /// </summary>
     public class AppTests
     {
@@ -40,14 +40,31 @@ namespace Sytemex.Converter.Tests
             Directory.Delete(root, true);
         }
 
-        [Fact]
-        public void TheConfigIsSavedAndReadBack()
+        /// <summary>
+        /// Runs the test with the config file in a folder of its own.
+        /// </summary>
+        private static void WithOwnConfig(Action test)
         {
             string home = Directory.CreateTempSubdirectory("config").FullName;
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", home);
             try
             {
                 Config.Reload();
+                test();
+            }
+            finally
+            {
+                File.Delete(Config.getCfgFileName());
+                Config.Reload();
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", null);
+            }
+        }
+
+        [Fact]
+        public void TheConfigIsSavedAndReadBack()
+        {
+            WithOwnConfig(() =>
+            {
                 Assert.Null(Config.Instance.activeLanguage);
                 Assert.True(File.Exists(Config.getCfgFileName()));
 
@@ -64,13 +81,40 @@ namespace Sytemex.Converter.Tests
                 Assert.Null(Config.Instance.activeLanguage);
                 Config.Reload();
                 Assert.True(Config.Instance.CheckUpdates);
-            }
-            finally
+            });
+        }
+
+        [Fact]
+        public void TheOptionsSaveTheChosenLanguage()
+        {
+            WithOwnConfig(() =>
             {
-                File.Delete(Config.getCfgFileName());
+                new OptionsFormVM { SelectedLanguage = Languages.GetLanguage("ru") }.Save();
+                Assert.True(Config.Instance.HasChanged);
                 Config.Reload();
-                Environment.SetEnvironmentVariable("XDG_DATA_HOME", null);
+                Assert.Equal("ru", Config.Instance.activeLanguage);
+
+                // Saved before the form read the language: the stored one is kept as it is.
+                new OptionsFormVM().Save();
+                Assert.False(Config.Instance.HasChanged);
+                Assert.Equal("ru", Config.Instance.activeLanguage);
+            });
+        }
+
+        [Fact]
+        public void TheLogKeepsEarlierRuns()
+        {
+            string path = Path.GetTempFileName();
+            foreach (string message in new[] { "first run", "second run" })
+            {
+                using (var writer = new LogWriterToTextFile(path, true))
+                    writer.WriteLog(new LoggedRecord(TypeLogRecord.Info, DateTime.Now, "Test", message));
             }
+
+            string log = File.ReadAllText(path);
+            File.Delete(path);
+            Assert.Contains("first run", log);
+            Assert.Contains("second run", log);
         }
 
         [Fact]

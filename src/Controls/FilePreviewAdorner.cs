@@ -72,13 +72,15 @@ namespace Sytemex.Converter.UI.Controls
             MemoryStream memStream = new MemoryStream();
 
             // ExtractAssociatedIcon throws if the file does not exist.
-            System.Drawing.Icon icon = System.Drawing.Icon.ExtractAssociatedIcon(file);
-            icon.ToBitmap().Save(memStream, ImageFormat.Png) ;
+            using (System.Drawing.Icon icon = System.Drawing.Icon.ExtractAssociatedIcon(file))
+            using (System.Drawing.Bitmap bitmap = icon.ToBitmap())
+                bitmap.Save(memStream, ImageFormat.Png) ;
 
             // create image
             BitmapImage bmp = new BitmapImage();
             bmp.BeginInit();
-            // The stream is left at its end after Save and is never disposed.
+            // Save leaves the stream at its end, so it is read from the start.
+            memStream.Position = 0;
             bmp.StreamSource = memStream;
             bmp.EndInit();
             // add image

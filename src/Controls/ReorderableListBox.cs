@@ -75,9 +75,9 @@ namespace Sytemex.Converter.UI.Controls
 
                 adornerLayer = AdornerLayer.GetAdornerLayer(this);
 
-                // Reads the property again now that the field is set; if GetAdornerLayer returned
-                // null this recurses until a layer is found.
-                return AdornerLayer;
+                // Null when no adorner decorator is above the list box; then it is asked again
+                // on the next read.
+                return adornerLayer;
             }
         }
 
@@ -239,6 +239,9 @@ namespace Sytemex.Converter.UI.Controls
                     if (FinishedDragging != null)
                         FinishedDragging(this, new FinishedDraggingEventArgs(GetItemByPoint(endPoint)));
             }
+
+            // A press that picked no item ends here too.
+            dragging = false;
         }
 
         #endregion

@@ -244,8 +244,8 @@ namespace Sytemex.Converter.UI.Model
                 _buttonImageNormal = new BitmapImage();
                 _buttonImageNormal.BeginInit();
                 _buttonImageNormal.SourceRect = new Int32Rect(0, 0, 66, 65); //hack SourceRect to workaround ConversionException of GIF images.
-                _buttonImageNormal.UriSource = new Uri("..pack://application:,,,/NorleVel;component/Resources/Images/button_apple_n.png",
-                                                   UriKind.Relative);
+                _buttonImageNormal.UriSource = new Uri("pack://application:,,,/SytemexEbookConverterUI;component/Resources/Images/button_apple_n.png",
+                                                   UriKind.Absolute);
                 _buttonImageNormal.EndInit();
             }
 
@@ -263,8 +263,8 @@ namespace Sytemex.Converter.UI.Model
                 _buttonImageOver = new BitmapImage();
                 _buttonImageOver.BeginInit();
                 _buttonImageOver.SourceRect = new Int32Rect(0, 0, 66, 65); //hack SourceRect to workaround ConversionException of GIF images.
-                _buttonImageOver.UriSource = new Uri("..pack://application:,,,/NorleVel;component/Resources/Images/button_apple_over.png",
-                                                   UriKind.RelativeOrAbsolute);
+                _buttonImageOver.UriSource = new Uri("pack://application:,,,/SytemexEbookConverterUI;component/Resources/Images/button_apple_over.png",
+                                                   UriKind.Absolute);
                 _buttonImageOver.EndInit();
             }
 
@@ -282,8 +282,8 @@ namespace Sytemex.Converter.UI.Model
                 _buttonImagePressed = new BitmapImage();
                 _buttonImagePressed.BeginInit();
                 _buttonImagePressed.SourceRect = new Int32Rect(0, 0, 66, 65); //hack SourceRect to workaround ConversionException of GIF images.
-                _buttonImagePressed.UriSource = new Uri("..pack://application:,,,/NorleVel;component/Resources/Images/button_apple_press.png",
-                                                   UriKind.RelativeOrAbsolute);
+                _buttonImagePressed.UriSource = new Uri("pack://application:,,,/SytemexEbookConverterUI;component/Resources/Images/button_apple_press.png",
+                                                   UriKind.Absolute);
                 _buttonImagePressed.EndInit();
             }
         }
@@ -348,7 +348,7 @@ namespace Sytemex.Converter.UI.Model
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return EqualityComparer<string>.Default.GetHashCode(this.DeviceName);
         }
 
         #endregion Equals, GetHashCode

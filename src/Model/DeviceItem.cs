@@ -218,7 +218,7 @@ namespace Sytemex.Converter.UI.Model
                 urlImage = new System.Uri(_deviceItemInfo.PathItemImage, UriKind.Absolute);
 
             if (urlImage == null)
-                urlImage = new System.Uri("..pack://application:,,,/SytemexEbookConverterUI;component/Resources/Images/ico_iphone4.png", UriKind.Relative);
+                urlImage = new System.Uri("pack://application:,,,/SytemexEbookConverterUI;component/Resources/Images/ico_iphone4.png", UriKind.Absolute);
 
             _itemImage = new System.Windows.Media.Imaging.BitmapImage();
             _itemImage.BeginInit();
@@ -248,7 +248,7 @@ namespace Sytemex.Converter.UI.Model
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return EqualityComparer<string>.Default.GetHashCode(this.Name);
         }
 
         /// <summary>

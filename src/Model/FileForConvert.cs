@@ -596,8 +596,8 @@ namespace Sytemex.Converter.UI.Model {
 
         public FileForConvert(string name, string format) {
             // Drops the last extension, so "a.b.epub" becomes "a.b" and ".epub" falls back to
-            // "N/A". A name with no dot makes LastIndexOf return -1, and Substring then throws.
-            Name = name.Substring(0, name.LastIndexOf('.'));
+            // "N/A". A name with no dot is kept whole.
+            Name = Path.GetFileNameWithoutExtension(name);
             Format = format;
         }
         #endregion construct

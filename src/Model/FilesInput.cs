@@ -76,7 +76,15 @@ namespace Sytemex.Converter.UI.Model
                     // Once Stop is set, the remaining files are skipped but the loop runs to the
                     // end so FinishedAdding is still raised.
                     if (Stop) continue;
-                    ProcessInputFile(file);
+                    // A file that fails is logged and left out; the others are still added.
+                    try
+                    {
+                        ProcessInputFile(file);
+                    }
+                    catch (Exception er)
+                    {
+                        Logger.WriteError("AddFiles()", "Error adding file " + file + ": ", er);
+                    }
                 }
 
                 // States that aded files handling is finished
@@ -84,7 +92,7 @@ namespace Sytemex.Converter.UI.Model
             }
             catch (Exception er)
             {
-                // An exception thrown mid-way means FinishedAdding is never raised for this batch.
+                // An exception outside the files, such as a null list, raises no finished event.
                 Logger.WriteError("AddFiles()", "Error forming file list: ", er);
                 return;
             }

@@ -54,9 +54,11 @@ namespace Sytemex.Converter.UI.Model
             {
                 var path = AppDomain.CurrentDomain.BaseDirectory + "\\Formats\\Format.xml";
                 var formatSerializer = new DataContractSerializer(typeof(Format));
-                XmlReader reader = XmlReader.Create(path);
-                var readerResult = formatSerializer.ReadObject(reader);
-                result = readerResult as Format;
+                using (XmlReader reader = XmlReader.Create(path))
+                {
+                    var readerResult = formatSerializer.ReadObject(reader);
+                    result = readerResult as Format;
+                }
             }
             catch(Exception ex)
             {

@@ -88,7 +88,7 @@ namespace Sytemex.Converter.UI.Model
 
         public UpdateCheckStatus CheckUpdates(bool force)
         {
-            var distrPath = string.Format("http://{0}.sytemexsoft.example/ver.xml", product);
+            var distrPath = string.Format("https://{0}.sytemexsoft.example/ver.xml", product);
             Logger.WriteInfo("WebManager.CheckUpdates() path: " + distrPath);
 
             if (this.LastCheck.Date >= DateTime.Today && !force)
@@ -100,10 +100,12 @@ namespace Sytemex.Converter.UI.Model
             
             try
             {
-                var xreader = new XmlTextReader(distrPath);
-                xreader.DtdProcessing = DtdProcessing.Prohibit;
                 var doc = new XmlDocument();
-                doc.Load(xreader);
+                using (var xreader = new XmlTextReader(distrPath))
+                {
+                    xreader.DtdProcessing = DtdProcessing.Prohibit;
+                    doc.Load(xreader);
+                }
 
                 var newVer = doc.SelectSingleNode("/ebook/version").InnerText.Trim();
                 Logger.WriteInfo("WebManager.CheckUpdates() new version = " + newVer);
@@ -142,27 +144,30 @@ namespace Sytemex.Converter.UI.Model
         public bool DownloadNewVersion()
         {
             const int totalCount = 3;
-            if (this.NewExeVersion != null && this.NewExePath != null)
+            // The installer comes only over HTTPS, as the version file that names it does.
+            if (this.NewExeVersion != null && this.NewExePath != null
+                && this.NewExePath.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
             {
                 try
                 {
                     this.DownloadLocation = Path.GetTempPath() + Path.GetFileName(this.NewExePath);
                     var count = totalCount;
-                    var webClient = new WebClient();
-                    
-                    webClient.OpenRead(this.NewExePath);
-                    long fileLength = Convert.ToInt64(webClient.ResponseHeaders["Content-Length"]);
-                    while (count-- > 0) 
+                    using (var webClient = new WebClient())
                     {
-                        File.Delete(this.DownloadLocation);
-                        webClient.DownloadFile(this.NewExePath, this.DownloadLocation);
-                        if (File.Exists(this.DownloadLocation))
+                        webClient.OpenRead(this.NewExePath).Close();
+                        long fileLength = Convert.ToInt64(webClient.ResponseHeaders["Content-Length"]);
+                        while (count-- > 0) 
                         {
-
-                            FileInfo f = new FileInfo(this.DownloadLocation);
-                            if (fileLength == f.Length)
+                            File.Delete(this.DownloadLocation);
+                            webClient.DownloadFile(this.NewExePath, this.DownloadLocation);
+                            if (File.Exists(this.DownloadLocation))
                             {
-                                return true;
+
+                                FileInfo f = new FileInfo(this.DownloadLocation);
+                                if (fileLength == f.Length)
+                                {
+                                    return true;
+                                }
                             }
                         }
                     }

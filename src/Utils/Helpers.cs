@@ -87,7 +87,11 @@ namespace Sytemex.Converter.UI.Utils
             {
                 // Files are grouped by extension, not by folder, in the order the extensions are
                 // listed.
-                items.AddRange(Array.ConvertAll(di.GetFiles("*." + extension, SearchOption.AllDirectories), x => x.FullName));
+                // A three-letter pattern also finds longer extensions ("*.TXT" finds .TXTZ), so
+                // only the exact extension is kept.
+                items.AddRange(di.GetFiles("*." + extension, SearchOption.AllDirectories)
+                    .Where(x => x.Extension.Equals("." + extension, StringComparison.OrdinalIgnoreCase))
+                    .Select(x => x.FullName));
             }
 
             return items.ToArray();

@@ -154,8 +154,8 @@ namespace Sytemex.Converter.UI.Utils
         {
             try
             {
-                // Create truncates any existing file, so each instance starts a fresh log.
-                FileMode fileMode = FileMode.Create;
+                // Create truncates any existing file; otherwise the log is added to its end.
+                FileMode fileMode = IsOverrideLogFile ? FileMode.Create : FileMode.Append;
 
                 // ReadWrite sharing lets other processes open the log while it is being written.
                 _textFileStream = File.Open(_strFilePath, fileMode, FileAccess.Write, FileShare.ReadWrite);

@@ -145,17 +145,17 @@ namespace Sytemex.Converter.UI.ViewModel
             else
             {
                 var scrrenSize = GetCurrentScreenWorkingArea();
-                // A working area of 900 gives 900 + 30 = 930. A working area taller than 986 keeps
-                // the minimum height of 680.
-                WindowHeight = scrrenSize.Height > _winMaxHeight ? WinMinHeightConstant : scrrenSize.Height + _deltaShadow * 2;
+                // A working area of 900 gives 900 + 30 = 930. A working area taller than 986 gives
+                // the maximum height, 986 + 30 = 1016.
+                WindowHeight = scrrenSize.Height > _winMaxHeight ? _winMaxHeight + _deltaShadow * 2 : scrrenSize.Height + _deltaShadow * 2;
 
                 // Don't in window bottom
                 if (_mainWindow.Top + WindowHeight > scrrenSize.Height)
                 {
                     // Moves the window up so its bottom meets the working area. An offset below
-                    // -_deltaShadow is replaced by _deltaShadow.
+                    // -_deltaShadow is replaced by -_deltaShadow.
                     var deltaTop = scrrenSize.Height - WindowHeight;
-                    _mainWindow.Top = deltaTop < -_deltaShadow ? _deltaShadow : deltaTop;
+                    _mainWindow.Top = deltaTop < -_deltaShadow ? -_deltaShadow : deltaTop;
                 }
             }
         }

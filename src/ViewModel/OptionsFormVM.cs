@@ -109,11 +109,10 @@ namespace Sytemex.Converter.UI.ViewModel
         /// </summary>
         internal void Save()
         {
-            // Writes only when the language actually changed. _selectedLanguage must not be null,
-            // so the getter should run first.
-            if (Config.Instance.activeLanguage != _selectedLanguage.ISOCode)
+            // Writes only when the language actually changed.
+            if (Config.Instance.activeLanguage != SelectedLanguage.ISOCode)
             {
-                Config.Instance.activeLanguage = _selectedLanguage.ISOCode;
+                Config.Instance.activeLanguage = SelectedLanguage.ISOCode;
                 Config.Instance.HasChanged = true;
                 Config.Instance.Save();
             }
