@@ -80,4 +80,28 @@ namespace Sytemex.Converter.UI.Model
             }
         }
     }
+
+    public struct GhostScriptRevision
+    {
+        public string ProductInformation;
+        public string CopyrightInformations;
+        public int intRevision;
+        public int intRevisionDate;
+    }
+
+
+    /// <summary>
+    /// Holds text as IntPtr, so the strings must be marshalled out separately, and the field order
+    /// defines the layout.
+    /// </summary>
+    struct GS_Revision
+    {
+        public IntPtr strProduct;
+        public IntPtr strCopyright;
+        public int intRevision;
+        public int intRevisionDate;
+
+    }
+
+    public delegate int StdioCallBack(System.IntPtr handle, System.IntPtr strptr, int count);
 }
