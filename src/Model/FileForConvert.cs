@@ -608,12 +608,8 @@ namespace Sytemex.Converter.UI.Model {
         /// Requires a FileInfo and a selected format, so it cannot be called on the empty
         /// placeholder. Each call creates a new ID and records it in ConversionItemID.
         /// </summary>
-        public Sytemex.EbookConverter.ConversionCore.ConversionItem ToConversionItem() {
-            string extension = FormatManager.Instance.SelectedFormatItem.Extension;
-            string fullName = this.FileInfo.FullName;
-            Guid ID = Guid.NewGuid();
-
-            var conversionItem = new ConversionItem(ID, fullName, extension);
+        public ConversionItem ToConversionItem() {
+            var conversionItem = new ConversionItem(Guid.NewGuid(), this.FileInfo.FullName, FormatManager.Instance.SelectedFormatItem.Extension);
 
             this._conversionItemID = conversionItem.ID;
 

@@ -56,8 +56,7 @@ namespace Sytemex.Converter.UI.Model
                 var formatSerializer = new DataContractSerializer(typeof(Format));
                 using (XmlReader reader = XmlReader.Create(path))
                 {
-                    var readerResult = formatSerializer.ReadObject(reader);
-                    result = readerResult as Format;
+                    result = formatSerializer.ReadObject(reader) as Format;
                 }
             }
             catch(Exception ex)
