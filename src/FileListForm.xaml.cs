@@ -61,7 +61,7 @@ namespace Sytemex.Converter.UI
         {
             base.OnRenderSizeChanged(sizeInfo);
             // The controller reads this height from a static field, so the last-sized list wins.
-            FilesController.HightFileListWorkArea = (int)sizeInfo.NewSize.Height;
+            FilesController.HeightFileListWorkArea = (int)sizeInfo.NewSize.Height;
         }
         
         private void lstFiles_Drop(object sender, DragEventArgs e)
@@ -97,7 +97,7 @@ namespace Sytemex.Converter.UI
         private void lstFiles_DragEnter(object sender, DragEventArgs e)
         {
             // The preview shows a single file name even when several files are dragged.
-            string fileName = Helpers.GetSignleFilenameByDragEvent(e);
+            string fileName = Helpers.GetSingleFilenameByDragEvent(e);
             _adorner = new FilePreviewAdorner(lstFiles, fileName);
             lstFiles.ForceDragging = true;
             lstFiles.ForceDrag = _adorner;

@@ -45,7 +45,7 @@ namespace Sytemex.Converter.UI
                 // The parameter may be a Uri or a string; a null or malformed string throws and is
                 // logged here.
                 Uri uri = e.Parameter is Uri? e.Parameter as Uri : new Uri(e.Parameter as string);
-                _viewModel.LincToSiteEcecuted(uri);
+                _viewModel.LinkToSiteExecuted(uri);
             }
             catch (Exception ex)
             {

@@ -47,7 +47,7 @@ namespace Sytemex.Converter.UI.Model
             _deviceItemInfo = deviceItemInfo;
             _parentDevice = parentDevice;
             // Fields are set before this call, so DeviceManager sees a fully initialized item.
-            DeviceManager.Instance.LoadDeviseItemImagePath(this, deviceItemInfo);
+            DeviceManager.Instance.LoadDeviceItemImagePath(this, deviceItemInfo);
         }
 
         /// <summary>

@@ -318,7 +318,7 @@ namespace Sytemex.Converter.UI.Model
         /// <summary>
         /// Set item path for device item
         /// </summary>
-        internal void LoadDeviseItemImagePath(DeviceItem deviceItem, DeviceItemInfo deviceItemInfo)
+        internal void LoadDeviceItemImagePath(DeviceItem deviceItem, DeviceItemInfo deviceItemInfo)
         {
             if (deviceItem == null)
                 return;
@@ -346,7 +346,7 @@ namespace Sytemex.Converter.UI.Model
             }
             catch (Exception ex)
             {
-                Logger.WriteError("DeviceManager.LoadDeviseItemImagePath()", "Error retrieving device item icon", ex);
+                Logger.WriteError("DeviceManager.LoadDeviceItemImagePath()", "Error retrieving device item icon", ex);
             }
         }
 

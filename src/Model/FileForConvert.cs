@@ -35,7 +35,7 @@ namespace Sytemex.Converter.UI.Model {
         private string _errorConvertedMessage;
 
         private static Color GrayColor = Colors.Gray;
-        private static Color BlackColor = Colors.Red;
+        private static Color RedColor = Colors.Red;
 
         #endregion Private Fields
 

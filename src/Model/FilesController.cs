@@ -53,7 +53,7 @@ namespace Sytemex.Converter.UI.Model
         /// <summary>
         /// Height of the file list's work area, as the list was last sized.
         /// </summary>
-        public static int HightFileListWorkArea { get; set; }
+        public static int HeightFileListWorkArea { get; set; }
 
         public ObservableCollection<FileForConvert> FileForConvertCollection
         {

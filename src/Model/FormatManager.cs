@@ -8,7 +8,7 @@ namespace Sytemex.Converter.UI.Model
 {
     public class FormatManager : ViewModel.ViewModelBase
     {
-        #region Private Filds
+        #region Private Fields
         static FormatManager _instance;
         static Format _format;
         FormatInfo _formatInfo;

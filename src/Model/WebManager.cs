@@ -137,8 +137,8 @@ namespace Sytemex.Converter.UI.Model
 
         private static void DownloadNewVersion_Starter(Object param)
         {
-            var thiss = (WebManager)param;
-            thiss.DownloadNewVersion();
+            var webManager = (WebManager)param;
+            webManager.DownloadNewVersion();
         }
 
         public bool DownloadNewVersion()

@@ -30,7 +30,7 @@ namespace Sytemex.Converter.UI.Utils
         /// </summary>
         /// <param name="e"></param>
         /// <returns></returns>
-        public static string GetSignleFilenameByDragEvent(DragEventArgs e)
+        public static string GetSingleFilenameByDragEvent(DragEventArgs e)
         {
             // Only the first path is used; an empty or missing list gives an empty string, never
             // null.

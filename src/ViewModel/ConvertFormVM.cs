@@ -109,10 +109,10 @@ namespace Sytemex.Converter.UI.ViewModel
             // null, the pause stays in place with no prompt.
             FilesController.Instance.ConvertPause();
 
-            StopConvertMessageForm convertFormForQute = new StopConvertMessageForm(this);
+            StopConvertMessageForm stopConvertMessageForm = new StopConvertMessageForm(this);
             if (_convertForm == null)
                 return;
-            _convertForm.ShowStopConvertMessage(convertFormForQute);
+            _convertForm.ShowStopConvertMessage(stopConvertMessageForm);
         }
         public ICommand ReturnToFileListCommand
         {

@@ -135,7 +135,7 @@ namespace Sytemex.Converter.UI.ViewModel
         /// <summary>
         /// Toggles between the minimum height and the full working-area height.
         /// </summary>
-        internal void ReversState()
+        internal void ReverseState()
         {
             _isMinWindowsHeight = !_isMinWindowsHeight;
             if (_isMinWindowsHeight)
@@ -144,17 +144,17 @@ namespace Sytemex.Converter.UI.ViewModel
             }
             else
             {
-                var scrrenSize = GetCurrentScreenWorkingArea();
+                var screenSize = GetCurrentScreenWorkingArea();
                 // A working area of 900 gives 900 + 30 = 930. A working area taller than 986 gives
                 // the maximum height, 986 + 30 = 1016.
-                WindowHeight = scrrenSize.Height > _winMaxHeight ? _winMaxHeight + _deltaShadow * 2 : scrrenSize.Height + _deltaShadow * 2;
+                WindowHeight = screenSize.Height > _winMaxHeight ? _winMaxHeight + _deltaShadow * 2 : screenSize.Height + _deltaShadow * 2;
 
                 // Don't in window bottom
-                if (_mainWindow.Top + WindowHeight > scrrenSize.Height)
+                if (_mainWindow.Top + WindowHeight > screenSize.Height)
                 {
                     // Moves the window up so its bottom meets the working area. An offset below
                     // -_deltaShadow is replaced by -_deltaShadow.
-                    var deltaTop = scrrenSize.Height - WindowHeight;
+                    var deltaTop = screenSize.Height - WindowHeight;
                     _mainWindow.Top = deltaTop < -_deltaShadow ? -_deltaShadow : deltaTop;
                 }
             }
@@ -204,7 +204,7 @@ namespace Sytemex.Converter.UI.ViewModel
             return screen.WorkingArea;
         }        
 
-        internal void LincToSiteEcecuted(Uri uri)
+        internal void LinkToSiteExecuted(Uri uri)
         {
             // A null Uri is ignored. Otherwise the address is opened through the shell's default
             // handler.
@@ -256,7 +256,7 @@ namespace Sytemex.Converter.UI.ViewModel
             AppVM.Instance.ShowStartForm();
         }
 
-        #region Diaply/Hide Button Shadow
+        #region Display/Hide Button Shadow
 
         internal void BtnMaximazeExecute()
         {
@@ -274,7 +274,7 @@ namespace Sytemex.Converter.UI.ViewModel
             OnPropertyChanged("SizeWindowButtonVisibility");
         }
 
-        #endregion // Diaply/Hide Button Shadow
+        #endregion // Display/Hide Button Shadow
 
         #region Maximize/Normalize Window
 
@@ -325,8 +325,8 @@ namespace Sytemex.Converter.UI.ViewModel
             // Top = -15 and height = working area + 30 push the shadow margins outside the working
             // area. For example, 1040 becomes 1070.
             _mainWindow.Top = -_deltaShadow;
-            var scrrenSize = GetCurrentScreenWorkingArea();
-            WindowHeight = scrrenSize.Height + 2 * _deltaShadow;            
+            var screenSize = GetCurrentScreenWorkingArea();
+            WindowHeight = screenSize.Height + 2 * _deltaShadow;            
 
             MaximizeButtonStyle = _maximizeButtonStyleMaxed;
         }
@@ -388,7 +388,7 @@ namespace Sytemex.Converter.UI.ViewModel
 
         internal void ButtonLikeMouseLeftButtonDown()
         {
-            LincToSiteEcecuted(new Uri(Properties.Resources.ButtonLikeLink));
+            LinkToSiteExecuted(new Uri(Properties.Resources.ButtonLikeLink));
         }
 
         #endregion // Like Facebook Button

@@ -122,7 +122,7 @@ namespace Sytemex.Converter.UI.ViewModel
         /// Links to site.
         /// </summary>
         /// <param name="uri">Uri.</param>
-        internal void LincToSiteEcecuted(Uri uri)
+        internal void LinkToSiteExecuted(Uri uri)
         {
             if (uri == null)
             {
